@@ -10,7 +10,7 @@ public static class Program
 {
     public const float FrameTime = 1 / 30f;
     private const float SightRange = 40, WalkSpeed = 5;
-    private static readonly List<GameObject> flags = new List<GameObject>();
+    public static readonly List<GameObject> flags = new List<GameObject>();
 
     public static int Main(string[] args)
     {
@@ -32,7 +32,9 @@ public static class Program
             MissionObjectScript mission = marker.GetComponent<MissionObjectScript>();
             Console.WriteLine($"Popup: {mission.popupTitle.text} | {mission.placeName.text} | {mission.popupStory.text}");
             Tap(marker.GetComponentInChildren<StartButtonScript>().transform.position);
-            Frames(3);
+            Frames(1);
+            Engine.Load(Engine.requestedLevel);
+            Frames(2);
             Level level = GameManager.instance.getCurrentLevel();
             Console.WriteLine($"Mission: {level.name}, {level.goalType} in the scene {level.scene}");
             Console.WriteLine("Mission ends with the " + PlayMission());
