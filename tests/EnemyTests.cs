@@ -55,12 +55,13 @@ public class EnemyTests : GameTest
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void AnEnemyThatCannotSeeThePlayerWalksUnlessItKeepsItsPosition(bool keepPosition)
+    public void AnEnemyTooCloseToSeeThePlayerWalksUnlessItKeepsItsPosition(bool keepPosition)
     {
         StartMission(GermanyDefence, born =>
         {
             Blind(born);
             born.keepPosition = keepPosition;
+            born.transform.position = new Vector3(930, 0, 921);
         });
         Assert.Equal(!keepPosition, Seen(600, "walk", "walkAimed", "run"));
         Assert.Equal(keepPosition, Seen(300, "sit"));

@@ -94,6 +94,8 @@ public class MapTests : GameTest
     [Fact]
     public void PassedLevelsAndLevelsWhoseUnlockerIsNotPassedAreHidden()
     {
+        OpenMap();
+        Assert.Equal(new[] { 0, 1, 2 }, Program.ShownLevels());
         PlayerModel.instance.setLevelPassed(1);
         OpenMap();
         Assert.Equal(new[] { 0, 2, 3 }, Program.ShownLevels());
