@@ -56,5 +56,5 @@ public abstract class GameTest
 
     protected static EnemyScript[] Enemies => GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<EnemyScript>()).ToArray();
 
-    protected static void Hit(Component target, float damage) => target.SendMessage("Damage", new vp_DamageInfo(damage, null));
+    protected static void Hit(Component target, float damage) => target.SendMessage("Damage", new vp_DamageInfo(damage));
 }

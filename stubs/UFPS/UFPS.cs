@@ -52,12 +52,10 @@ public class vp_FPCamera : MonoBehaviour
 public class vp_DamageInfo
 {
     public float Damage;
-    public Transform Source;
 
-    public vp_DamageInfo(float damage, Transform source)
+    public vp_DamageInfo(float damage)
     {
         Damage = damage;
-        Source = source;
     }
 }
 
@@ -82,7 +80,7 @@ public class vp_Shooter : MonoBehaviour
         nextFireTime = Time.time + ProjectileFiringRate;
         RaycastHit hit;
         if (Physics.Raycast(new Ray(transform.position + firePointFix, transform.forward), out hit, ProjectileRange))
-            hit.collider.SendMessage("Damage", new vp_DamageInfo(ProjectileDamage, transform), SendMessageOptions.DontRequireReceiver);
+            hit.collider.SendMessage("Damage", new vp_DamageInfo(ProjectileDamage), SendMessageOptions.DontRequireReceiver);
         return true;
     }
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -90,7 +89,7 @@ namespace UnityEngine
             hitInfo = new RaycastHit { distance = maxDistance };
             foreach (Collider c in colliders(layerMask))
                 if (entry(c.bounds, ray, out float d) && d < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
             return hitInfo.collider != null;
         }
 
