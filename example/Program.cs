@@ -98,8 +98,8 @@ public static class Program
             }
             Engine.Step(FrameTime);
         }
-        float health = player.GetComponent<vp_DamageHandler>().CurrentHealth;
-        Console.WriteLine($"Player's health {health * 100 / player.GetComponent<vp_DamageHandler>().MaxHealth:F0}%, music: {GameObject.Find("Music").GetComponent<AudioSource>().clip.name}");
+        vp_DamageHandler health = player.GetComponent<vp_DamageHandler>();
+        Console.WriteLine($"Player's health {health.CurrentHealth * 100 / health.MaxHealth:F0}%, music: {GameObject.Find("Music").GetComponent<AudioSource>().clip.name}");
         return ui.winMenu.activeSelf ? "win menu" : ui.deathMenu.activeSelf ? "death menu" : "no menu";
     }
 
