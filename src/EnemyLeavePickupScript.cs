@@ -9,11 +9,11 @@ public class EnemyLeavePickupScript : MonoBehaviour {
 	}
 
 	void leavePickup() {
-		// Integer Random.Range excludes its upper bound, so k runs from 0 to Length-2. Index 0 is
+		// Integer Random.Range excludes its upper bound, so k runs from 0 to Length-1. Index 0 is
 		// rerolled when the roll is 81..99, about 19% of the time.
-		int k = Random.Range(0, enemyPickups.Length - 1);
+		int k = Random.Range(0, enemyPickups.Length);
 		if(k == 0 && Random.Range(0, 100) > 80) {
-			k = Random.Range(1, enemyPickups.Length - 1);
+			k = Random.Range(1, enemyPickups.Length);
 		}
 		GameObject pickup = Instantiate(enemyPickups[k]) as GameObject;
 		pickup.transform.position = transform.position + new Vector3(0, 0.5f, 0); ;

@@ -140,6 +140,13 @@ public class EnemyTests : GameTest
         Assert.NotNull(pickup());
         Engine.Step(1);
         Assert.Null(pickup());
+
+        // The last configured pickup can drop too.
+        EnemyLeavePickupScript dropper = Enemies[0].GetComponent<EnemyLeavePickupScript>();
+        dropper.enemyPickups = new[] { dropper.enemyPickups[0], dropper.enemyPickups[0], dropper.enemyPickups[1] };
+        for (int i = 0; i < 10; i++) dropper.Die();
+        Program.Frames(80);
+        Assert.NotNull(GameObject.Find("HealthPickup(Clone)"));
     }
 
     [Fact]
