@@ -70,17 +70,16 @@ public class MenuUIController : MonoBehaviour {
 
     void Update()
     {
-        // The target is clamped to the same bounds as manual scrolling. Clamping one axis also
-        // resets the target's other axis to the camera's current value.
+        // The target is clamped to the same bounds as manual scrolling; its other axis stays.
         if (goToIconClickPosition)
         {
-            if (iconClickPosition.x < -verticalHalfSize*mapResolution*resolution) iconClickPosition = new Vector3(-verticalHalfSize*mapResolution*resolution, transform.position.y, transform.position.z);
+            if (iconClickPosition.x < -verticalHalfSize*mapResolution*resolution) iconClickPosition = new Vector3(-verticalHalfSize*mapResolution*resolution, iconClickPosition.y, transform.position.z);
 
-            if (iconClickPosition.x > verticalHalfSize*mapResolution*resolution) iconClickPosition = new Vector3(verticalHalfSize*mapResolution*resolution, transform.position.y, transform.position.z);
+            if (iconClickPosition.x > verticalHalfSize*mapResolution*resolution) iconClickPosition = new Vector3(verticalHalfSize*mapResolution*resolution, iconClickPosition.y, transform.position.z);
 
-            if (iconClickPosition.y > verticalHalfSize) iconClickPosition = new Vector3(transform.position.x, verticalHalfSize, transform.position.z);
+            if (iconClickPosition.y > verticalHalfSize) iconClickPosition = new Vector3(iconClickPosition.x, verticalHalfSize, transform.position.z);
 
-            if (iconClickPosition.y < -verticalHalfSize) iconClickPosition = new Vector3(transform.position.x, -verticalHalfSize, transform.position.z);
+            if (iconClickPosition.y < -verticalHalfSize) iconClickPosition = new Vector3(iconClickPosition.x, -verticalHalfSize, transform.position.z);
 
 
             // Moves a fixed share of the remaining distance each frame: at 60 fps that is

@@ -45,7 +45,7 @@ public class MapTests : GameTest
         menu.setIconClickPosition(new Vector3(1, -5, -10));
         Program.Frames(200);
         Assert.Equal(-0.93f, menu.transform.position.y, 3);
-        Assert.Equal(Icon(1).x, menu.transform.position.x, 3);
+        Assert.Equal(1, menu.transform.position.x, 3);
     }
 
     [Fact]
