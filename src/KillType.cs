@@ -27,11 +27,11 @@ public class KillType : AbstractType
 
     public override void checkWin()
     {
-        if (currentKillsCount >= killsCount && killsCount>0)
+        if (currentKillsCount >= killsCount && killsCount>0 && !GameManager.instance.isGameFinished)
         {
             GameManager.instance.doWinAction();
         }
-        if (currentheadshotsCount >= headshotsCount && headshotsCount > 0)
+        if (currentheadshotsCount >= headshotsCount && headshotsCount > 0 && !GameManager.instance.isGameFinished)
         {
             GameManager.instance.doWinAction();
         }

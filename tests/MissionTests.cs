@@ -90,7 +90,7 @@ public class MissionTests : GameTest
         GameManager.instance.addKill();
         Assert.True(RootUI.winMenu.activeSelf);
 
-        RootUI.winMenu.SetActive(false);
+        StartMission(2);
         level.killsCount = 0;
         level.headshotsCount = 1;
         GameManager.gameTypeHandler = new KillType();
