@@ -53,8 +53,7 @@ public class KillType : AbstractType
     private int currentheadshotsCount = 0;
 
     /// <summary>
-    /// Headshots are only counted here. checkWin runs from addKill, so a headshot target is checked
-    /// on the next kill.
+    /// Counts headshots and checks the headshot target at once.
     /// </summary>
     public override void shotEvent(string info)
     {
@@ -62,6 +61,7 @@ public class KillType : AbstractType
         if (info == "head")
         {
             currentheadshotsCount++;
+            checkWin();
         }
     }
 }

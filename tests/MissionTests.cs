@@ -96,8 +96,6 @@ public class MissionTests : GameTest
         GameManager.gameTypeHandler = new KillType();
         GameManager.gameTypeHandler.gameStart();
         GameManager.instance.addShot("head");
-        Assert.False(RootUI.winMenu.activeSelf);
-        GameManager.instance.addKill();
         Assert.True(RootUI.winMenu.activeSelf);
 
         GameManager.instance.timerFinished();
