@@ -14,6 +14,12 @@ public class NativeScript : MonoBehaviour {
         GoogleMobileAd.controller.addEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
     }
 
+    void OnDestroy () {
+        GoogleMobileAd.controller.removeEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+        GoogleMobileAd.controller.removeEventListener("on_interstitial_ad_opened", OnInterstisialsOpen);
+        GoogleMobileAd.controller.removeEventListener("on_interstitial_ad_closed", OnInterstisialsClosed);
+    }
+
 
     private bool IsInterstisialsAdReady = false;
 

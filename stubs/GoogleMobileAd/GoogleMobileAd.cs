@@ -14,6 +14,11 @@ public class GoogleMobileAdController
         listeners[eventName].Add(handler);
     }
 
+    public void removeEventListener(string eventName, Action handler)
+    {
+        if (listeners.TryGetValue(eventName, out List<Action> handlers)) handlers.Remove(handler);
+    }
+
     internal void dispatch(string eventName)
     {
         if (listeners.TryGetValue(eventName, out List<Action> handlers))
