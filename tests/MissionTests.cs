@@ -89,6 +89,9 @@ public class MissionTests : GameTest
         Assert.False(RootUI.winMenu.activeSelf);
         GameManager.instance.addKill();
         Assert.True(RootUI.winMenu.activeSelf);
+        RootUI.winMenu.SetActive(false);
+        GameManager.instance.addKill();
+        Assert.False(RootUI.winMenu.activeSelf);
 
         StartMission(2);
         level.killsCount = 0;
