@@ -16,7 +16,7 @@ public class EnemyLeavePickupScript : MonoBehaviour {
 			k = Random.Range(1, enemyPickups.Length);
 		}
 		GameObject pickup = Instantiate(enemyPickups[k]) as GameObject;
-		pickup.transform.position = transform.position + new Vector3(0, 0.5f, 0); ;
+		pickup.transform.position = transform.position + new Vector3(0, 0.5f, 0);
 		if(pickup.GetComponent<vp_Respawner>() != null) {
 			pickup.GetComponent<vp_Respawner>().enabled = false;
 		}
