@@ -119,9 +119,6 @@ public class GameManager
             PlayerModel.instance.setLevelPassed(currentLevel.id);
             menuHintStatus = "win";
         }
-        else
-        {
-        }
         GameObject.Find("RootUI").GetComponent<vapp_UIController>().openWinMenu(endGame);
     }
 

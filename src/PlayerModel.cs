@@ -18,9 +18,6 @@ public class PlayerModel
             setAchievedLevel(0);
             PlayerPrefs.SetInt("player_first_run", 1);
             setSensetivity("Normal");
-        } else
-        {
-
         }
     }
 
@@ -61,10 +58,7 @@ public class PlayerModel
     public int getAchievedLevel()
     {
         // 0 is treated as not yet loaded, so a level of 0 is read from PlayerPrefs on every call.
-        if (achievedLevel > 0)
-        {
-            
-        } else
+        if (achievedLevel <= 0)
         {
             achievedLevel = PlayerPrefs.GetInt("player_level");
         }
