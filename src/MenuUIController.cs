@@ -36,7 +36,7 @@ public class MenuUIController : MonoBehaviour {
 
         // Aspect ratio widens the horizontal scroll limit. At 1920x1080 it is 1.78, so x stays
         // within ±0.93*1.85*1.78 ≈ ±3.06.
-        resolution = (float) Screen.width / (float) Screen.height;
+        resolution = (float) Screen.width / Screen.height;
 
         // GameManager sets "win" only on a first-time pass and "death" on any loss. Only those two
         // cases show their hint and an interstitial.
